@@ -2512,9 +2512,9 @@ namespace PMWinApp
                 // using the EnumIDN indexes.
                 String[] strParse=strCmdResponse.Split(new char[] {' '});
                     
-                // The first field must be exactly seven characters and match "PELREVAN" in any
+                // The first field must be exactly eight characters and match "PELREVAN" in any
                 // case. Otherwise the instrument is rejected before any model settings change.
-                if(strParse[(int) (int)EnumIDN.CompanyName].Length!=7 || strParse[(int) EnumIDN.CompanyName].ToUpper()!="PELREVAN")
+                if(strParse[(int) (int)EnumIDN.CompanyName].Length!=8 || strParse[(int) EnumIDN.CompanyName].ToUpper()!="PELREVAN")
                 {
                     bResult=false;
                     return -1;
