@@ -30,8 +30,8 @@ namespace WinDriverSetup
             // The installer assembly's own folder is the starting point for finding the bundled
             // driver folder, so the driver folder has to sit beside it or one level up.
             m_strAppFolder = Assembly.GetExecutingAssembly().Location;
-            int iPos = m_strAppFolder.LastIndexOf("\\") + 1;
-            // Remove keeps everything up to and including the last backslash, so m_strAppFolder
+            int iPos = m_strAppFolder.LastIndexOf(Path.DirectorySeparatorChar) + 1;
+            // Remove keeps everything up to and including the last separator, so m_strAppFolder
             // always ends with a separator and the folder name can be appended directly.
             m_strAppFolder = m_strAppFolder.Remove(iPos);
             m_sbWinDriverPath = new StringBuilder(m_strAppFolder);
@@ -39,10 +39,10 @@ namespace WinDriverSetup
 
             if (false == Directory.Exists(m_sbWinDriverPath.ToString()))
             {
-                // Searching backwards from iPos-2 skips the trailing backslash, so this trims one
+                // Searching backwards from iPos-2 skips the trailing separator, so this trims one
                 // more folder: with C:\App\bin\ it keeps C:\App\ and looks for C:\App\USB_Drivers
                 // instead.
-                iPos = m_strAppFolder.LastIndexOf("\\", iPos-2) + 1;
+                iPos = m_strAppFolder.LastIndexOf(Path.DirectorySeparatorChar, iPos-2) + 1;
                 m_strAppFolder = m_strAppFolder.Remove(iPos);
                 m_sbWinDriverPath.Remove(0, m_sbWinDriverPath.Length);
                 m_sbWinDriverPath.AppendFormat("{0}{1}", m_strAppFolder, m_kstrUSBDrivers);
@@ -105,12 +105,12 @@ namespace WinDriverSetup
         {
             base.Uninstall(savedState);
 
-            // m_sbWinDriverPath has no trailing backslash, so each log name is joined with one.
+            // m_sbWinDriverPath has no trailing separator, so each log name is joined with one.
             StringBuilder sbLogPath = new StringBuilder(m_sbWinDriverPath.ToString());
-            sbLogPath.AppendFormat("\\{0}", m_kstrWinDriverLog);
+            sbLogPath.AppendFormat("{0}{1}", Path.DirectorySeparatorChar, m_kstrWinDriverLog);
             File.Delete(sbLogPath.ToString());
             sbLogPath.Remove(0, sbLogPath.Length);
-            sbLogPath.AppendFormat("{0}\\{1}", m_sbWinDriverPath.ToString(), m_kstrLanvonixPwrMtrLog);
+            sbLogPath.AppendFormat("{0}{1}{2}", m_sbWinDriverPath.ToString(), Path.DirectorySeparatorChar, m_kstrLanvonixPwrMtrLog);
             File.Delete(sbLogPath.ToString());
         }
     }
