@@ -86,9 +86,15 @@ namespace WinDriverSetup
             procObj.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
             procObj.StartInfo.FileName = m_kstrWDRegExe;
             procObj.StartInfo.Arguments = sbArguments.ToString();
-            // Start does not wait for the process, so Install can return while the first
-            // registration is still running alongside the second.
+            // Each registration is waited for, and one that fails fails the install.
             procObj.Start();
+            procObj.WaitForExit();
+            int nExitCode = procObj.ExitCode;
+            procObj.Dispose();
+            if (nExitCode != 0)
+            {
+                throw new InstallException(m_kstrWDRegExe + " " + sbArguments.ToString() + " failed with exit code " + nExitCode);
+            }
 
             sbArguments.Remove(0, sbArguments.Length);
             sbArguments.AppendFormat("-inf PelrevanPwrMtr.inf -silent -log {0} install", m_kstrLanvonixPwrMtrLog);
@@ -99,6 +105,13 @@ namespace WinDriverSetup
             procObj2.StartInfo.FileName = m_kstrWDRegExe;
             procObj2.StartInfo.Arguments = sbArguments.ToString();
             procObj2.Start();
+            procObj2.WaitForExit();
+            nExitCode = procObj2.ExitCode;
+            procObj2.Dispose();
+            if (nExitCode != 0)
+            {
+                throw new InstallException(m_kstrWDRegExe + " " + sbArguments.ToString() + " failed with exit code " + nExitCode);
+            }
         }
 
         public override void Uninstall(IDictionary savedState)

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.IO;
-using System.Threading;
+using System.Configuration.Install;
 using WinDriverSetup;
 using Xunit;
 
@@ -23,9 +23,6 @@ namespace PMWinApp.Tests
             Environment.SetEnvironmentVariable("PATH", Drivers + Path.PathSeparator + Environment.GetEnvironmentVariable("PATH"));
 
             new InstallerWinDriver().Install(new Hashtable());
-
-            App.WaitFor(() => File.Exists(Logs[0]) && File.Exists(Logs[1]));
-            Thread.Sleep(200);
         }
 
         [Fact]
@@ -35,6 +32,22 @@ namespace PMWinApp.Tests
 
             Assert.Contains("windrvr6.inf: driver installed", File.ReadAllText(Logs[0]));
             Assert.Contains("PelrevanPwrMtr.inf: driver installed", File.ReadAllText(Logs[1]));
+        }
+
+        [Fact]
+        public void InstallFailsWhenADriverFailsToRegister()
+        {
+            string inf = Path.Combine(Drivers, "PelrevanPwrMtr.inf");
+            File.Move(inf, inf + ".away");
+            try
+            {
+                Assert.Throws<InstallException>(() => Install());
+                Assert.Contains("PelrevanPwrMtr.inf: missing", File.ReadAllText(Logs[1]));
+            }
+            finally
+            {
+                File.Move(inf + ".away", inf);
+            }
         }
 
         [Fact]
