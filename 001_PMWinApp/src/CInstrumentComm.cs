@@ -119,6 +119,7 @@ namespace PMWinApp
 
       if (!m_bConnected)
       {
+        Monitor.Exit(this);
         return -1;
       }
 
@@ -176,6 +177,7 @@ namespace PMWinApp
 
       if (!m_bConnected)
       {
+        Monitor.Exit(this);
         return -1;
       }
 
@@ -298,6 +300,7 @@ namespace PMWinApp
 
       if (m_bConnected)
       {
+        Monitor.Exit(this);
         return m_bConnected;
       }
 
@@ -308,6 +311,7 @@ namespace PMWinApp
         {
           MessageBox.Show("Instrument Address not in range of 1 - 31.", "Instrument Communication", MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
+        Monitor.Exit(this);
         return false;
       }
 

@@ -135,6 +135,18 @@ namespace PMWinApp.Tests
             return WaitFor(() => Ui(() => Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible)));
         }
 
+        /// <summary>Whether another thread can take the link's lock, as the comm thread does.</summary>
+        public static bool FreeForOtherThreads(object link)
+        {
+            return System.Threading.Tasks.Task.Run(() =>
+            {
+                if (!Monitor.TryEnter(link, 1000))
+                    return false;
+                Monitor.Exit(link);
+                return true;
+            }).Result;
+        }
+
         public static bool Said(string text)
         {
             lock (Messages)

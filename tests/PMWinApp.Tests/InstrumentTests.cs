@@ -49,6 +49,10 @@ namespace PMWinApp.Tests
                 Assert.Equal("777", App.Data.m_strSerialNumber);
                 Assert.Equal("ERR: No Error", App.Ui(() => App.Get<StatusBarPanel>("sbErrors").Text));
             }
+
+            // Connecting again while connected returns at once and lets go of the link's lock.
+            App.Ui(() => App.Comm.Connected = true);
+            Assert.True(App.FreeForOtherThreads(App.Comm));
         }
 
         [Fact]

@@ -69,12 +69,15 @@ namespace PMWinApp.Tests
         public void InstrumentLinkRefusesAnAddressOutsideOneTo31AndSendsNothingWhileDown()
         {
             CInstrumentCommInstance comm = new CInstrumentCommInstance();
+            string reply = "";
 
             Assert.False(comm.Connect(0));
             Assert.False(comm.Connect(32));
             Assert.Equal(-1, comm.SendCmd("BEEP 1"));
+            Assert.Equal(-1, comm.ReadResp(ref reply));
             Assert.True(comm.IsQuery("PM:CHAN 1;P?"));
             Assert.False(comm.IsQuery("PM:RUN 1"));
+            Assert.True(App.FreeForOtherThreads(comm));
         }
     }
 }
