@@ -86,12 +86,14 @@ namespace PMWinApp
 			// All response counters are read and changed under this object's lock.
 			Monitor.Enter(this);
 
-			m_strResponse[m_nCurrentResponse] = "0";  	     
+			// A reply already counted stays in its slot for the read below.
+			if (m_nUnreadResponses == 0)
+				m_strResponse[m_nCurrentResponse] = "0";  	     
 
 			if (m_nMode != IDLE)    
 			{        
 				// Waits for at most 20 wake-ups. Each Wait releases the lock and blocks until
-				// another thread pulses this object.
+				// the comm thread counts a reply and pulses this object, or 100 ms pass.
 				for(int i=0; i < 20; i++)        
 				{         
 					if (m_nUnreadResponses > 0)         
@@ -104,7 +106,7 @@ namespace PMWinApp
 						break;         
 					}
 
-					Monitor.Wait(this);
+					Monitor.Wait(this, 100);
 				}       
 			}       
 			
@@ -227,7 +229,7 @@ namespace PMWinApp
 							}      
 						}
 
-						m_strCommand[m_nNextCommand] = "";                 
+						m_strCommand[m_nCurrentCommand] = "";                 
       
 						if (m_nCurrentCommand++ >= (m_nSizeOfStringArrays - 1))      
 						{           
@@ -265,6 +267,9 @@ namespace PMWinApp
 						}          
 						else           
 						{           
+							// The reply counters are changed under the lock that ReadResponse
+							// holds, and a waiting reader is woken once they are.
+							Monitor.Enter(this);
 							if(nReply >= 0)           
 							{            
 								m_nErrCount = 0;            
@@ -286,6 +291,8 @@ namespace PMWinApp
 							{ 
 								m_nCurrentResponse = 0;        
 							}      
+							Monitor.Pulse(this);
+							Monitor.Exit(this);
 
 			
               

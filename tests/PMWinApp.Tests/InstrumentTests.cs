@@ -1,4 +1,6 @@
 using System;
+using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using Xunit;
 
@@ -314,6 +316,34 @@ namespace PMWinApp.Tests
             Assert.False(App.Comm.Connected);
             Assert.True(App.Said("Unexpected Communication Failure"));
             Assert.Equal("Not Connected", App.Ui(() => App.Get<StatusBarPanel>("sbStatusText").Text));
+        }
+
+        [Fact]
+        public void TheCommunicationThreadHandsAQuerysReplyToItsReader()
+        {
+            App.Connect(null);
+            CCommunicationThread thread = App.Get<CCommunicationThread>("m_myCommThread");
+            string idn = "PELREVAN 2936-R 1.0.2 06/15/2026 12345";
+
+            // A reader that waits while the link holds the query back, so the reply comes later.
+            string waited = "";
+            Task<int> reader;
+            lock (App.Comm)
+            {
+                thread.SendCommand("*IDN?");
+                App.WaitFor(() => thread.m_nMode == 3);
+                reader = Task.Run(() => thread.ReadResponse(ref waited));
+                Thread.Sleep(200);
+            }
+            Assert.True(reader.Wait(5000));
+            Assert.Equal(idn, waited);
+
+            // A reader that comes once the reply is in.
+            string late = "";
+            thread.SendCommand("*IDN?");
+            App.WaitFor(() => thread.m_nUnreadResponses > 0);
+            Assert.Equal(0, thread.ReadResponse(ref late));
+            Assert.Equal(idn, late);
         }
     }
 }
