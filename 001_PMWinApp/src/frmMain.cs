@@ -2120,7 +2120,8 @@ namespace PMWinApp
 
         /// <summary>
         /// Sends strCommand. If the instrument layer treats it as a query, it also reads the reply
-        /// into strResponse. An empty reply also returns -1, even when the read reported success.
+        /// into strResponse, which is emptied first, so a reply that never comes leaves no old text
+        /// behind. An empty reply also returns -1, even when the read reported success.
         /// For commands that are not queries, strResponse is left as it was.
         /// </summary>
         private int Query(String strCommand, ref String strResponse)
@@ -2134,6 +2135,7 @@ namespace PMWinApp
 
             if (m_myComm.IsQuery(strCommand))
             {
+                strResponse = "";
                 if (m_bThreading && nRet >= 0)
                 {
                     Delay(m_nDelay);
@@ -2488,9 +2490,9 @@ namespace PMWinApp
 
         /// <summary>
         /// Reads identity, brightness, wavelength, attenuator, units and mode into m_myData. It
-        /// returns -1 if the identity query fails to meet the check below, and otherwise the result
-        /// of the *IDN? query. The later numeric replies go through Convert, which throws on text
-        /// that is not a number.
+        /// returns -1 if the identity query fails to meet the check below or a later query gets no
+        /// reply, and otherwise the result of the *IDN? query. The later numeric replies go through
+        /// Convert, which throws on text that is not a number.
         /// </summary>
         private int GetSettings()
         {
@@ -2506,7 +2508,7 @@ namespace PMWinApp
             {
                 bool bResult=true;
 
-                strCmdResponse.TrimEnd(new char[] {' '});
+                strCmdResponse = strCmdResponse.TrimEnd(new char[] {' '});
                 m_myData.m_strIDN = strCmdResponse;
                 // The IDN reply is split on single spaces. The fields are then taken by position
                 // using the EnumIDN indexes.
@@ -2581,7 +2583,8 @@ namespace PMWinApp
             {
                 strCommand = "DISP:BRIGHT?";
             }
-            this.Query(strCommand, ref strCmdResponse);
+            if (this.Query(strCommand, ref strCmdResponse) < 0)
+                return -1;
             nValue = Convert.ToInt32(strCmdResponse);
             if (m_myData.m_nModel == (int) EnumModels.NEW1830C)
             {
@@ -2604,7 +2607,8 @@ namespace PMWinApp
 
             //Wavelength
             strCommand = "PM:CHAN "+(m_myData.m_nModel == (int)EnumModels.NEW1830C ? "1,1" : "1")+";PM:LAMBDA?";
-            this.Query(strCommand, ref  strCmdResponse);
+            if (this.Query(strCommand, ref  strCmdResponse) < 0)
+                return -1;
             m_myData.m_dCh1Wavelength = Convert.ToDecimal(strCmdResponse);
 
             //Attenuator State
@@ -2618,7 +2622,8 @@ namespace PMWinApp
                 {
                     strCommand = "PM:ATT?";
                 }
-                this.Query(strCommand, ref  strCmdResponse);
+                if (this.Query(strCommand, ref  strCmdResponse) < 0)
+                    return -1;
                 nValue = Convert.ToInt32(strCmdResponse);
                 if(nValue>=0 && nValue<=1)
                 {
@@ -2628,7 +2633,8 @@ namespace PMWinApp
 
             //Units
             strCommand = "PM:UNITS?";
-            this.Query(strCommand, ref  strCmdResponse);
+            if (this.Query(strCommand, ref  strCmdResponse) < 0)
+                return -1;
             nValue = Convert.ToInt32(strCmdResponse);
             // Unit indexes above EnumPowerUnits.Euro are ignored, and the previous index is kept
             // for the suffix lookup.
@@ -2640,7 +2646,8 @@ namespace PMWinApp
 
             //Mode
             strCommand = "PM:MODE?";
-            this.Query(strCommand, ref  strCmdResponse);
+            if (this.Query(strCommand, ref  strCmdResponse) < 0)
+                return -1;
             if (m_myData.m_nModel == (int) EnumModels.NEW1830C) 
             {
                 // The instrument's mode number is shifted by +1 before it is stored, and values
@@ -2691,7 +2698,8 @@ namespace PMWinApp
             {
                 //Wavelength
                 strCommand = "PM:CHAN "+(m_myData.m_nModel == (int)EnumModels.NEW1830C ? "1,2" : "2")+";PM:LAMBDA?";
-                this.Query(strCommand, ref  strCmdResponse);
+                if (this.Query(strCommand, ref  strCmdResponse) < 0)
+                    return -1;
                 m_myData.m_dCh2Wavelength = Convert.ToDecimal(strCmdResponse);
 
                 //Attenuator State
@@ -2705,7 +2713,8 @@ namespace PMWinApp
                     {
                         strCommand = "PM:ATT?";
                     }
-                    this.Query(strCommand, ref  strCmdResponse);
+                    if (this.Query(strCommand, ref  strCmdResponse) < 0)
+                        return -1;
                     nValue = Convert.ToInt32(strCmdResponse);
                     if(nValue>=0 && nValue<=1)
                     {
@@ -2715,7 +2724,8 @@ namespace PMWinApp
 
                 //Units
                 strCommand = "PM:UNITS?";
-                this.Query(strCommand, ref  strCmdResponse);
+                if (this.Query(strCommand, ref  strCmdResponse) < 0)
+                    return -1;
                 nValue = Convert.ToInt32(strCmdResponse);
                 if(nValue>=0 && nValue<=(int)EnumPowerUnits.Euro)
                 {
@@ -2725,7 +2735,8 @@ namespace PMWinApp
 
                 //Mode
                 strCommand = "PM:MODE?";
-                this.Query(strCommand, ref  strCmdResponse);
+                if (this.Query(strCommand, ref  strCmdResponse) < 0)
+                    return -1;
                 if (m_myData.m_nModel == (int) EnumModels.NEW1830C) 
                 {
                     nValue = Convert.ToInt32(strCmdResponse) + 1;

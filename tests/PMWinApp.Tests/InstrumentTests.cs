@@ -319,6 +319,21 @@ namespace PMWinApp.Tests
         }
 
         [Fact]
+        public void ALinkLostWhileTheSettingsAreReadAgainLeavesPollingRunning()
+        {
+            App.Connect(null);
+            App.Ask("FOO?");
+            App.Tick();
+            Assert.Equal("ERR: Undefined command FOO", App.Ui(() => App.Get<StatusBarPanel>("sbErrors").Text));
+            App.Instrument(null, attached: "0");
+
+            App.Tick();
+
+            Assert.False(App.Comm.Connected);
+            Assert.False(App.Ui(() => App.Get<bool>("m_bBusy")));
+        }
+
+        [Fact]
         public void TheCommunicationThreadHandsAQuerysReplyToItsReader()
         {
             App.Connect(null);
