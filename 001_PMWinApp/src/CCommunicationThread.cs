@@ -178,7 +178,7 @@ namespace PMWinApp
 						}            
 						else            
 						{             
-							Thread.Sleep((int)10);    
+							Thread.Sleep(10);    
 						}           
 						break;      
 
@@ -215,7 +215,7 @@ namespace PMWinApp
 						if (nReply < 0)
 						{
 							
-							Thread.Sleep((int)200);    
+							Thread.Sleep(200);    
 
 							//If a GPIB comm fails, try again. Check for stale comm.   
 							// The instrument may be off line.     
@@ -241,7 +241,7 @@ namespace PMWinApp
 
 					// Modes other than COMMAND and QUERY just pause briefly and return to IDLE.
 					case RESPONSE:           
-						Thread.Sleep((int)10);    
+						Thread.Sleep(10);    
 
 						m_nMode = IDLE;      
 						break;     
@@ -307,7 +307,7 @@ namespace PMWinApp
 
 
 					case ERROR:    
-						Thread.Sleep((int)10);  
+						Thread.Sleep(10);  
 
 						m_nMode = IDLE;     
 						break;     

@@ -182,7 +182,7 @@ namespace PMWinApp
       }
 
       UInt32 dwCount = 0;
-      StringBuilder sResponse = new StringBuilder((int)100);
+      StringBuilder sResponse = new StringBuilder(100);
       int nRet = 0;
       int nEmptyCount = 0;
       int nIndex = 0;

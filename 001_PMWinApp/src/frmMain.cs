@@ -1501,7 +1501,7 @@ namespace PMWinApp
                 }
                 if(m_myData.m_bCh1AutoRange==false)
                 {
-                    txtCh1Range.Text = strCmdResponse.ToString();
+                    txtCh1Range.Text = strCmdResponse;
                 }
                 else
                 {
@@ -1594,7 +1594,7 @@ namespace PMWinApp
                     }
                     if(m_myData.m_bCh2AutoRange==false)
                     {
-                        txtCh2Range.Text = strCmdResponse.ToString();
+                        txtCh2Range.Text = strCmdResponse;
                     }
                     else
                     {
@@ -2516,7 +2516,7 @@ namespace PMWinApp
                     
                 // The first field must be exactly eight characters and match "PELREVAN" in any
                 // case. Otherwise the instrument is rejected before any model settings change.
-                if(strParse[(int) (int)EnumIDN.CompanyName].Length!=8 || strParse[(int) EnumIDN.CompanyName].ToUpper()!="PELREVAN")
+                if(strParse[(int) EnumIDN.CompanyName].Length!=8 || strParse[(int) EnumIDN.CompanyName].ToUpper()!="PELREVAN")
                 {
                     bResult=false;
                     return -1;
@@ -2804,7 +2804,7 @@ namespace PMWinApp
                 // Appending at the end and moving the caret there keeps the newest entry in view.
                 txtLog.SelectionStart = txtLog.TextLength;
                 txtLog.SelectionLength = strLog.Length;
-                txtLog.AppendText(strLog.ToString());
+                txtLog.AppendText(strLog);
                 txtLog.SelectionStart = txtLog.TextLength;
             }
         }
