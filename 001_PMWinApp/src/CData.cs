@@ -93,9 +93,6 @@ namespace PMWinApp
     public double m_dCh2LastPower = 0;
     int m_nCh1NextIndex = 0;
     int m_nCh2NextIndex = 0;
-    /// <summary>
-    /// AddPowerReading wraps its indexes at a literal 100, so the two must stay equal.
-    /// </summary>
     int m_nSizeOfPowerArray = 100;
     /// <summary>
     /// Shared scratch target for TryParse; it holds the last parsed value between calls.
@@ -330,8 +327,8 @@ namespace PMWinApp
               // For a no-detector reading this holds 0.
               m_dCh1LastPower = m_dTemp;
 
-              // Index 99 has just been written, so the ring restarts at 0.
-              if (m_nCh1NextIndex >= 100)
+              // The last index has just been written, so the ring restarts at 0.
+              if (m_nCh1NextIndex >= m_nSizeOfPowerArray)
               {
                 // reset the pointer to the start
                 m_nCh1NextIndex = 0;
@@ -374,7 +371,7 @@ namespace PMWinApp
 
               m_dCh2LastPower = m_dTemp;
 
-              if (m_nCh2NextIndex >= 100)
+              if (m_nCh2NextIndex >= m_nSizeOfPowerArray)
               {
                 // reset the pointer to the start
                 m_nCh2NextIndex = 0;
