@@ -1709,8 +1709,7 @@ namespace PMWinApp
                     // screen. Screens with no matching case send nothing on that poll.
                     if (m_myData.m_nModel != (int) EnumModels.NEW1830C)
                     {
-                        int nDemoScreen = m_myData.m_nDemoScreen;
-                        switch (nDemoScreen)
+                        switch (m_myData.m_nDemoScreen)
                         {
                             // Screen 0 puts channel 1 in a known state (stopped, mode 0,
                             // auto-range on) before the cycle starts.
@@ -1900,8 +1899,7 @@ namespace PMWinApp
         {
             int nRet=0;
 
-            int i = tbarCh1Range.Value;
-            switch(i)
+            switch(tbarCh1Range.Value)
             {
                 case 0:
                     radioButton0.Checked = true;
@@ -2526,11 +2524,8 @@ namespace PMWinApp
                 {
                     if(bResult)
                     {
-                        Object objectFont;
-                        objectFont=this.Font.Clone();
                         m_myData.m_strModel = strParse[(int)EnumIDN.Model];
                         this.Text = "Pelrevan Optical Power Meter Application : "+m_myData.m_strModel;
-                        this.Font.Equals(objectFont);
                         m_myData.m_strFWVersion = strParse[(int)EnumIDN.FirmwareVersion];
                         // A model string starting with "293" marks a dual-channel unit. Its fourth
                         // character picks the model family, and any unknown digit is treated as
