@@ -330,8 +330,7 @@ namespace PMWinApp
 
       if (nRet >= 0)
       {
-        alreadyInitialized = true;
-        m_bAutoFindInitialized = alreadyInitialized;
+        m_bAutoFindInitialized = true;
 
         // device is actually there
         if (nAddress == 1)
